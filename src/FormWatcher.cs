@@ -35,6 +35,7 @@ namespace UI
         private List<string> m_filesNotProcessed = new List<string>();
         private int m_numImageProcessed = 0;
         private int m_totalImages = 0;
+        private int m_numEmbeddingCreated = 0;
         public static ConcurrentDictionary<int, object> m_locks = new ConcurrentDictionary<int, object>();
         private bool m_formClosed = false;
         private bool m_isBusy;
@@ -105,6 +106,7 @@ namespace UI
         {
             txt_inputDir.Text = Program.searchDir;
             chk_autoStart.Checked = TGMTregistry.GetInstance().ReadBool("chk_autoStart", false);
+            chk_childDir.Checked = TGMTregistry.GetInstance().ReadBool("chk_childDir", false);
             txt_numThreads.Value = TGMTregistry.GetInstance().ReadInt("txt_numThreads", 6);
             TGMTform.SetDoubleBuffer(lstImage);
 
@@ -176,11 +178,10 @@ namespace UI
 
         private void lstImage_KeyDown(object sender, KeyEventArgs e)
         {
-            string fullPath = TGMTutil.CorrectPath(txt_inputDir.Text) + lstImage.SelectedItems[0].Text;
-
+            // Enter opens the selected row's file, as a double-click does.
             if (e.KeyCode == Keys.Enter)
             {
-                Process.Start(fullPath);
+                lstImage_MouseDoubleClick(sender, null);
             }
         }
 
@@ -265,8 +266,10 @@ namespace UI
                 m_totalImages = 0;
                 lbl_result.Text = "0/0";
                 m_filesNotProcessed.Clear();
+                m_imagePaths.Clear();
 
-                CreateIndex();
+                // The folder is scanned anew; the scan's completion starts the index run.
+                workerLoadFile.RunWorkerAsync(txt_inputDir.Text);
 
                 btnDetect.Text = "Stop";
             }
@@ -449,15 +452,8 @@ namespace UI
                 return;
             }
 
-            // The claimed slot is not released here, so each tick that gets past this point holds
-            // one slot.
-            if (GetAvailableFinder() == -1)
-            {
-                return;
-            }
-
             // A file still being written is rotated to the back of the queue and retried on a
-            // later tick, not dropped.
+            // later tick, not dropped, and holds no slot.
             if (TGMTfile.IsFileLocked(m_filesNotProcessed[0]))
             {
                 m_filesNotProcessed.Add(m_filesNotProcessed[0]);
@@ -465,8 +461,22 @@ namespace UI
                 return;
             }
 
+            // The claimed slot is freed by OnCreateDone once the worker has written the .bin.
+            int availableFinder = GetAvailableFinder();
+
+            if (availableFinder == -1)
+            {
+                return;
+            }
+
+            string filePath = m_filesNotProcessed[0];
             m_filesNotProcessed.RemoveAt(0);
             FormMain.GetInstance().IncreaseProgressbar();
+
+            ListViewItem item = new ListViewItem((lstImage.Items.Count + 1).ToString());
+            item.SubItems.Add(filePath);
+            lstImage.Items.Add(item);
+            RunWorker(availableFinder, filePath, item.Index);
         }
 
         private void FormWatcher_FormClosing(object sender, FormClosingEventArgs e)
@@ -497,6 +507,7 @@ namespace UI
         {
             // Cleared for the length of the run. The completed handler sets it back to true.
             Program.indexCreated = false;
+            m_numEmbeddingCreated = 0;
             int availableFinder = -1;
 
             for (int c = 0; c < m_imagePaths.Count; c++)
@@ -532,40 +543,7 @@ namespace UI
                     availableFinder = GetAvailableFinder();
                 }
 
-                // The slot index chooses the worker. Worker i only ever gets slot i, so a free
-                // slot means its worker has finished reporting its last job.
-                if (availableFinder == 0)
-                {
-                    worker0.RunWorkerAsync(Tuple.Create(availableFinder, filePath, c));
-                }
-                else if (availableFinder == 1)
-                {
-                    worker1.RunWorkerAsync(Tuple.Create(availableFinder, filePath, c));
-                }
-                else if (availableFinder == 2)
-                {
-                    worker2.RunWorkerAsync(Tuple.Create(availableFinder, filePath, c));
-                }
-                else if (availableFinder == 3)
-                {
-                    worker3.RunWorkerAsync(Tuple.Create(availableFinder, filePath, c));
-                }
-                else if (availableFinder == 4)
-                {
-                    worker4.RunWorkerAsync(Tuple.Create(availableFinder, filePath, c));
-                }
-                else if (availableFinder == 5)
-                {
-                    worker5.RunWorkerAsync(Tuple.Create(availableFinder, filePath, c));
-                }
-                else if (availableFinder == 6)
-                {
-                    worker6.RunWorkerAsync(Tuple.Create(availableFinder, filePath, c));
-                }
-                else if (availableFinder == 7)
-                {
-                    worker7.RunWorkerAsync(Tuple.Create(availableFinder, filePath, c));
-                }
+                RunWorker(availableFinder, filePath, c);
             }
 
             // Drain. The scan stops at the first busy slot, so numRetired reaches the count only
@@ -590,9 +568,51 @@ namespace UI
                 isFinish = numRetired == m_finderAvailables.Count;
             }
 
-            // The embedding count reported to the user is always 0 here.
-            int create = 0;
+            // The number of .bin files that this run wrote.
+            int create = m_numEmbeddingCreated;
             e.Result = create;
+        }
+
+        /// <summary>
+        /// Hands the file to the claimed slot's worker; the worker writes its .bin and OnCreateDone
+        /// frees the slot.
+        /// </summary>
+        private void RunWorker(int availableFinder, string filePath, int listviewIndex)
+        {
+            // The slot index chooses the worker. Worker i only ever gets slot i, so a free
+            // slot means its worker has finished reporting its last job.
+            if (availableFinder == 0)
+            {
+                worker0.RunWorkerAsync(Tuple.Create(availableFinder, filePath, listviewIndex));
+            }
+            else if (availableFinder == 1)
+            {
+                worker1.RunWorkerAsync(Tuple.Create(availableFinder, filePath, listviewIndex));
+            }
+            else if (availableFinder == 2)
+            {
+                worker2.RunWorkerAsync(Tuple.Create(availableFinder, filePath, listviewIndex));
+            }
+            else if (availableFinder == 3)
+            {
+                worker3.RunWorkerAsync(Tuple.Create(availableFinder, filePath, listviewIndex));
+            }
+            else if (availableFinder == 4)
+            {
+                worker4.RunWorkerAsync(Tuple.Create(availableFinder, filePath, listviewIndex));
+            }
+            else if (availableFinder == 5)
+            {
+                worker5.RunWorkerAsync(Tuple.Create(availableFinder, filePath, listviewIndex));
+            }
+            else if (availableFinder == 6)
+            {
+                worker6.RunWorkerAsync(Tuple.Create(availableFinder, filePath, listviewIndex));
+            }
+            else if (availableFinder == 7)
+            {
+                worker7.RunWorkerAsync(Tuple.Create(availableFinder, filePath, listviewIndex));
+            }
         }
 
         /// <summary>
@@ -604,6 +624,13 @@ namespace UI
             Program.indexCreated = true;
             var create = (int)e.Result;
             FormMain.GetInstance().PrintMessage("Index created with " + create + " embeddings");
+
+            // From now on, new pictures in the folder are queued by OnNewFile and indexed by timer1.
+            m_watcher = new FileSystemWatcher(txt_inputDir.Text);
+            m_watcher.IncludeSubdirectories = chk_childDir.Checked;
+            m_watcher.Created += new FileSystemEventHandler(OnNewFile);
+            m_watcher.EnableRaisingEvents = true;
+            timer1.Start();
         }
 
         private void btn_createEmbedding_Click(object sender, EventArgs e)
@@ -627,6 +654,17 @@ namespace UI
             }
 
             m_isBusy = true;
+            int availableFinder = GetAvailableFinder();
+
+            if (availableFinder != -1)
+            {
+                CreateEmbedding(availableFinder, imgPath, lstImage.SelectedItems[0].Index);
+
+                lock (m_lockStatus)
+                {
+                    m_finderAvailables[availableFinder] = true;
+                }
+            }
 
             m_isBusy = false;
         }
@@ -660,8 +698,50 @@ namespace UI
             }
         }
 
+        /// <summary>
+        /// Writes the picture's faces to its .bin: the count, then each box's X, Y, Width and
+        /// Height. A file that isn't a readable picture gets no .bin; its row shows the error.
+        /// </summary>
         private void CreateEmbedding(int availableFinder, string filePath, int listviewIndex)
         {
+            string numFace = "Lỗi: không đọc được ảnh";
+            Bitmap bmp = TGMTimage.LoadBitmapWithoutLock(filePath);
+
+            if (bmp != null)
+            {
+                FaceDetection fd = m_finders[availableFinder].Detect(bmp);
+                bmp.Dispose();
+
+                using (BinaryWriter writer = new BinaryWriter(File.Create(Util.ConvertToLandmarkPath(filePath))))
+                {
+                    writer.Write(fd.boxes.Count);
+
+                    foreach (Box box in fd.boxes)
+                    {
+                        writer.Write(box.rect.X);
+                        writer.Write(box.rect.Y);
+                        writer.Write(box.rect.Width);
+                        writer.Write(box.rect.Height);
+                    }
+                }
+
+                Interlocked.Increment(ref m_numEmbeddingCreated);
+                numFace = fd.boxes.Count.ToString();
+            }
+
+            this.Invoke(new Action(() =>
+            {
+                ListViewItem item = lstImage.Items[listviewIndex];
+
+                if (item.SubItems.Count > 2)
+                {
+                    item.SubItems[2].Text = numFace;
+                }
+                else
+                {
+                    item.SubItems.Add(numFace);
+                }
+            }));
         }
 
         private void worker0_DoWork(object sender, DoWorkEventArgs e)
@@ -1076,6 +1156,7 @@ namespace UI
             lstImage.View = View.Details;
             lstImage.SelectedIndexChanged += new EventHandler(lstImage_SelectedIndexChanged);
             lstImage.MouseDoubleClick += new MouseEventHandler(lstImage_MouseDoubleClick);
+            lstImage.KeyDown += new KeyEventHandler(lstImage_KeyDown);
             //
             // stt
             //
