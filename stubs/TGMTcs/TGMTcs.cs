@@ -150,7 +150,7 @@ namespace TGMTcs
         {
             try
             {
-                return new Bitmap(new MemoryStream(File.ReadAllBytes(path)));
+                return (Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(path)), true, true);
             }
             catch (Exception)
             {
