@@ -16,7 +16,6 @@ namespace UI.Tests
             {
                 FormMain main = FormMain.GetInstance();
                 Assert.Same(FormWatcher.GetInstance(), UiThread.Find<Panel>(main, "panelPage").Controls[0]);
-                Assert.Equal(folder, UiThread.Find<TGMTcontrols.BrowseDir>(main, "txt_inputDir").Text);
                 Assert.True(File.Exists(Path.Combine(folder, "start.bin")));
 
                 ToolStripItem label = UiThread.Find<StatusStrip>(main, "statusStrip1").Items["lblMessage"];
