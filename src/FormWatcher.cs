@@ -625,6 +625,12 @@ namespace UI
             var create = (int)e.Result;
             FormMain.GetInstance().PrintMessage("Index created with " + create + " embeddings");
 
+            // A run that was stopped midway doesn't go on to watch the folder.
+            if (btnDetect.Text.Contains("Start"))
+            {
+                return;
+            }
+
             // From now on, new pictures in the folder are queued by OnNewFile and indexed by timer1.
             m_watcher = new FileSystemWatcher(txt_inputDir.Text);
             m_watcher.IncludeSubdirectories = chk_childDir.Checked;
