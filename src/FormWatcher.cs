@@ -261,6 +261,13 @@ namespace UI
             // means running.
             if (btnDetect.Text.Contains("Start"))
             {
+                // A stopped run still writes its last pictures to their rows by index, so the
+                // list is kept until that run and its workers have ended.
+                if (workerLoadFile.IsBusy || workerCreateIndex.IsBusy || m_finderAvailables.Contains(false))
+                {
+                    return;
+                }
+
                 lstImage.Items.Clear();
                 m_numImageProcessed = 0;
                 m_totalImages = 0;
@@ -280,6 +287,11 @@ namespace UI
                 if (workerLoadFile.IsBusy)
                 {
                     workerLoadFile.CancelAsync();
+                }
+
+                if (workerCreateIndex.IsBusy)
+                {
+                    workerCreateIndex.CancelAsync();
                 }
 
                 StopWatcher();
@@ -328,11 +340,13 @@ namespace UI
             m_totalImages = files.Length;
 
             e.Result = files;
+            // A scan stopped by the user starts no index run.
+            e.Cancel = workerLoadFile.CancellationPending;
         }
 
         private void workerLoadFile_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
-            if (e.Result == null)
+            if (e.Cancelled || e.Result == null)
             {
                 return;
             }
@@ -510,7 +524,9 @@ namespace UI
             m_numEmbeddingCreated = 0;
             int availableFinder = -1;
 
-            for (int c = 0; c < m_imagePaths.Count; c++)
+            // Stop cancels the run: no new picture is handed out, and the drain below waits for
+            // the ones already handed out.
+            for (int c = 0; c < m_imagePaths.Count && !workerCreateIndex.CancellationPending; c++)
             {
                 string filePath = "";
                 // Rows belong to the UI thread, so the path is read through Invoke. Index c
@@ -1196,6 +1212,7 @@ namespace UI
             //
             // workerCreateIndex
             //
+            workerCreateIndex.WorkerSupportsCancellation = true;
             workerCreateIndex.DoWork += new DoWorkEventHandler(workerCreateIndex_DoWork);
             workerCreateIndex.RunWorkerCompleted += new RunWorkerCompletedEventHandler(workerCreateIndex_RunWorkerCompleted);
             //

@@ -31,6 +31,15 @@ namespace UI.Tests
         /// </summary>
         private static void IndexFolder(string folder)
         {
+            SelectFolder(folder);
+            StartAndWait();
+        }
+
+        /// <summary>
+        /// Stops the watcher and points it at folder.
+        /// </summary>
+        private static void SelectFolder(string folder)
+        {
             UiThread.ShowMainWindow();
             UiThread.Run(() =>
             {
@@ -41,7 +50,6 @@ namespace UI.Tests
 
                 UiThread.Find<TGMTcontrols.BrowseDir>(Watcher, "txt_inputDir").Text = folder;
             });
-            StartAndWait();
         }
 
         private static void StartAndWait()
@@ -132,6 +140,36 @@ namespace UI.Tests
             Assert.Equal("Exist", Cell(first));
             Assert.Equal("2", Cell(added));
             Assert.Equal(2, ReadBin(Path.Combine(folder, "added.bin")).Count);
+        }
+
+        [Fact]
+        public void StopEndsTheIndexRunAndStartAfterItIndexesTheRest()
+        {
+            string folder = UiThread.MakeFolder();
+
+            for (int c = 0; c < 40; c++)
+            {
+                UiThread.MakePicture(Path.Combine(folder, c + ".png"), FACE);
+            }
+
+            SelectFolder(folder);
+            PressDetect();
+            UiThread.WaitFor(() => Directory.GetFiles(folder, "*.bin").Length > 0);
+            UiThread.Run(() =>
+            {
+                Button btnDetect = UiThread.Find<Button>(Watcher, "btnDetect");
+                btnDetect.PerformClick();
+                // Start is ignored while the stopped run finishes the pictures it handed out.
+                btnDetect.PerformClick();
+                Assert.Equal("Start", btnDetect.Text);
+            });
+            UiThread.WaitFor(() => UiThread.Message().StartsWith("Index created"));
+            int indexed = Directory.GetFiles(folder, "*.bin").Length;
+            Assert.True(indexed < 40, indexed + " of 40 indexed after Stop");
+
+            StartAndWait();
+            Assert.Equal("Index created with " + (40 - indexed) + " embeddings", UiThread.Message());
+            Assert.Equal(40, Directory.GetFiles(folder, "*.bin").Length);
         }
 
         [Fact]
