@@ -368,8 +368,17 @@ namespace UI
             SearchOption option = chk_searchChildDir.Checked ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
             // Extension matching ignores case. The count found here is the denominator of the
             // progress label, so it assumes the searcher scans the same files.
-            string[] files = Directory.EnumerateFiles(txt_folder.Text, "*.*", option)
+            string[] files;
+            try
+            {
+                files = Directory.EnumerateFiles(txt_folder.Text, "*.*", option)
                                             .Where(s => s.ToLower().EndsWith(".jpg") || s.ToLower().EndsWith(".png") || s.ToLower().EndsWith(".jpeg") || s.ToLower().EndsWith(".bmp") || s.ToLower().EndsWith(".webp")).ToArray();
+            }
+            catch (UnauthorizedAccessException ex)
+            {
+                FormMain.GetInstance().PrintError("Có lỗi: " + ex.Message);
+                return;
+            }
             _totalImage = files.Length;
             lbl_count.Text = string.Format("0/{0}", _totalImage);
 

@@ -346,6 +346,12 @@ namespace UI
 
         private void workerLoadFile_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                FormMain.GetInstance().PrintError("Có lỗi: " + e.Error.Message);
+                return;
+            }
+
             if (e.Cancelled || e.Result == null)
             {
                 return;
