@@ -461,8 +461,8 @@ namespace UI
             }
 
             // Keeps the list from growing without limit while watching: past 500 rows it is
-            // emptied.
-            if (lstImage.Items.Count > 500)
+            // emptied, once no worker is still writing to a row by its index.
+            if (lstImage.Items.Count > 500 && !m_finderAvailables.Contains(false))
             {
                 lstImage.Items.Clear();
             }
