@@ -56,13 +56,13 @@ namespace UI
             {
                 TGMTregistry.GetInstance().Init("FaceLook");
                 // An exception from the registry init or this config load skips Application.Run,
-                // so the form is never shown.
+                // so the form is never shown; the error is shown instead.
                 TGMTini.GetInstance().LoadConfig("config.ini", "FaceLook");
                 Application.Run(FormMain.GetInstance());
             }
             catch (Exception ex)
             {
-                
+                MessageBox.Show("Có lỗi: " + ex.Message, "Thông báo.", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
     }

@@ -1,3 +1,5 @@
+using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -26,6 +28,27 @@ namespace UI.Tests
                 Assert.Equal("xong", label.Text);
                 Assert.Equal(SystemColors.ControlText, label.ForeColor);
             });
+        }
+
+        [Fact]
+        public void StartThatFailsWaitsWithTheErrorShown()
+        {
+            // A file for a home folder: the registry can't be made under it.
+            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UI.exe") + "\"") { UseShellExecute = false };
+            info.EnvironmentVariables["HOME"] = Path.GetTempFileName();
+
+            using (Process process = Process.Start(info))
+            {
+                // The message box keeps it open; without it, the program closed at once.
+                bool closed = process.WaitForExit(5000);
+
+                if (!closed)
+                {
+                    process.Kill();
+                }
+
+                Assert.False(closed);
+            }
         }
     }
 }
