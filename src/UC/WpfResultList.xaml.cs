@@ -25,6 +25,8 @@ namespace UI.UC
         private const double SCROLL_TOP_THRESHOLD = 10.0; // 距离顶部10像素内视为接近顶部
         private double _previousScrollOffset = 0;
         private DispatcherTimer _scrollTimer;
+        // The timing system holds a clock that no property holds only weakly.
+        private AnimationClock _scrollClock;
 
         public WpfResultList()
         {
@@ -235,8 +237,11 @@ namespace UI.UC
             // Disable auto-scroll
             _isAutoScrollEnabled = false;
 
-            // Start the animation
-            scrollViewer.BeginAnimation(ScrollViewer.VerticalOffsetProperty, scrollAnimation);
+            // Start the animation. VerticalOffset is read-only, so the animation's clock drives
+            // ScrollToVerticalOffset instead.
+            AnimationClock clock = scrollAnimation.CreateClock();
+            clock.CurrentTimeInvalidated += (sender, e) => scrollViewer.ScrollToVerticalOffset(scrollAnimation.GetCurrentValue(targetOffset, targetOffset, clock));
+            _scrollClock = clock;
         }
 
         // Helper method to find ScrollViewer within the visual tree
