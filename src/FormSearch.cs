@@ -262,17 +262,18 @@ namespace UI
             }
             else
             {
-                // The name has one-second resolution on a 12-hour clock. Two snapshots with the
-                // same name overwrite each other in the input folder.
-                string outPath = TGMTutil.GetStartupPath() + @"\input\" + DateTime.Now.ToString("yyyy-MM-dd-hh-mm-ss") + ".jpg";
+                // The name has millisecond resolution on a 24-hour clock, so snapshots don't
+                // overwrite each other in the input folder.
+                string outPath = TGMTutil.GetStartupPath() + @"\input\" + DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss-fff") + ".jpg";
                 bmpOut.Save(outPath, ImageFormat.Jpeg);
                 bmpOut.Dispose();
                 lbl_NumFace2.Text = fd.boxes.Count.ToString() + " face";
                 lbl_NumFace2.ForeColor = DEFAULT_COLOR;
+                // In this branch the crop uses the raw detector box, with no EXPAND_RATIO applied.
+                // It is taken before the boxes are drawn, so the query face is clean.
+                _bmpFace = TGMTimage.CropBitmap((Bitmap)_bmp.Clone(), fd.boxes[0].rect);
                 Util.DrawBoxes(_bmp, fd.boxes, Color.Green);
                 picWebcam.Image = _bmp;
-                // In this branch the crop uses the raw detector box, with no EXPAND_RATIO applied.
-                _bmpFace = TGMTimage.CropBitmap((Bitmap)_bmp.Clone(), fd.boxes[0].rect);
                 CheckCondition();
             }
         }
@@ -323,16 +324,11 @@ namespace UI
         }
 
         /// <summary>
-        /// Frames arrive on the capture thread. The previous frame is disposed before being
-        /// replaced.
+        /// Frames arrive on the capture thread and are handed to the UI thread, where the previous
+        /// frame is disposed before being replaced.
         /// </summary>
         private void OnCameraFrame(object sender, NewFrameEventArgs eventArgs)
         {
-            if (_bmp != null)
-            {
-                _bmp.Dispose();
-            }
-
             if (eventArgs.Frame == null)
             {
                 return;
@@ -340,8 +336,26 @@ namespace UI
 
             // Frames are cloned because AForge reuses or disposes the frame object after the
             // handler returns. The stored copy and the displayed copy are separate bitmaps.
-            _bmp = (Bitmap)eventArgs.Frame.Clone();
-            picWebcam.Image = (Bitmap)eventArgs.Frame.Clone();
+            Bitmap frame = (Bitmap)eventArgs.Frame.Clone();
+            Bitmap display = (Bitmap)eventArgs.Frame.Clone();
+            // BeginInvoke, so the capture thread never waits for the UI thread, which may itself
+            // be waiting in StopAllCamera for the capture thread to end.
+            this.BeginInvoke(new Action(() =>
+            {
+                // A frame handed over just before the camera stopped would cover the snapshot.
+                if (!_isWebcamPlaying)
+                {
+                    return;
+                }
+
+                if (_bmp != null)
+                {
+                    _bmp.Dispose();
+                }
+
+                _bmp = frame;
+                picWebcam.Image = display;
+            }));
         }
 
         public void StopAllCamera()
