@@ -305,8 +305,7 @@ namespace UI
         /// </summary>
         private string ConvertToLandmarkPath(string filePath)
         {
-            string ext = Path.GetExtension(filePath);
-            return filePath.Replace(ext, ".bin");
+            return Path.ChangeExtension(filePath, ".bin");
         }
 
         private void workerLoadFile_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)

@@ -19,10 +19,9 @@ namespace UI
 
         public static string ConvertToLandmarkPath(string filePath)
         {
-            var ext = Path.GetExtension(filePath);
-            // Replaces every occurrence of the extension text, not only the suffix: "a.jpg.jpg"
-            // becomes "a.bin.bin".
-            return filePath.Replace(ext, ".bin");
+            // Only the last extension is swapped: "a.jpg.jpg" becomes "a.jpg.bin", and a path
+            // with none gets ".bin" added.
+            return Path.ChangeExtension(filePath, ".bin");
         }
 
         public static void DrawBoxes(Bitmap bmp, List<Box> boxes, Color color)
@@ -30,12 +29,13 @@ namespace UI
             using (var g = Graphics.FromImage(bmp))
             {
                 var thickness = CalcThickness(bmp.Width);
-                var pen = new Pen(color, thickness);
-
-                foreach (var p in boxes)
+                using (var pen = new Pen(color, thickness))
                 {
-                    var rect = p.rect;
-                    g.DrawRectangle(pen, rect);
+                    foreach (var p in boxes)
+                    {
+                        var rect = p.rect;
+                        g.DrawRectangle(pen, rect);
+                    }
                 }
 
             }

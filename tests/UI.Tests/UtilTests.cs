@@ -19,7 +19,7 @@ namespace UI.Tests
         public void ConvertToLandmarkPathReplacesTheExtension()
         {
             Assert.Equal("photos/a.bin", Util.ConvertToLandmarkPath("photos/a.jpg"));
-            Assert.Equal("a.bin.bin", Util.ConvertToLandmarkPath("a.jpg.jpg"));
+            Assert.Equal("a.jpg.bin", Util.ConvertToLandmarkPath("a.jpg.jpg"));
         }
 
         [Fact]
