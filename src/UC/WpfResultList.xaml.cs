@@ -25,7 +25,7 @@ namespace UI.UC
         private const double SCROLL_TOP_THRESHOLD = 10.0; // 距离顶部10像素内视为接近顶部
         private double _previousScrollOffset = 0;
         private DispatcherTimer _scrollTimer;
-        // The timing system holds a clock that no property holds only weakly.
+        // Keeps the scroll animation's clock alive: the timing system holds it only weakly.
         private AnimationClock _scrollClock;
 
         public WpfResultList()
