@@ -15,7 +15,6 @@ using TGMTcs;
 using TGMTcontrols;
 using UI.UC;
 using FacialSDK;
-using System.Collections.Concurrent;
 
 namespace UI
 {
@@ -109,7 +108,6 @@ namespace UI
                     // Detection gets a copy, so bmp stays available for cropping and display.
                     FaceDetection fd = Program.yoloFace.Detect((Bitmap)bmp.Clone());
                     FormMain.GetInstance().StopProgressbar();
-                    int thickness = Util.CalcThickness(bmp.Width);
 
                     if (fd.boxes.Count == 0)
                     {
@@ -228,7 +226,6 @@ namespace UI
             FaceDetection fd = Program.yoloFace.Detect((Bitmap)_bmp.Clone());
             Bitmap bmpOut = (Bitmap)_bmp.Clone();
             FormMain.GetInstance().StopProgressbar();
-            int thickness = Util.CalcThickness(_bmp.Width);
 
             if (fd.boxes.Count == 0)
             {
