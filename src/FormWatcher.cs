@@ -300,14 +300,6 @@ namespace UI
             }
         }
 
-        /// <summary>
-        /// Swaps the extension for .bin, for example "photos/a.jpg" becomes "photos/a.bin".
-        /// </summary>
-        private string ConvertToLandmarkPath(string filePath)
-        {
-            return Path.ChangeExtension(filePath, ".bin");
-        }
-
         private void workerLoadFile_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
             // A null argument leaves e.Result null, and the completed handler then does nothing.
@@ -331,7 +323,6 @@ namespace UI
             // ToLower makes the extension test case-insensitive, so "A.JPG" is included.
             var files = Directory.EnumerateFiles(folder, "*.*", searchOption)
                .Where(s => s.ToLower().EndsWith(".jpg") ||
-               s.ToLower().EndsWith(".png") ||
                s.ToLower().EndsWith(".png")).ToArray();
 
             // Total is set before the list is filled, so the "done/total" label is right from the
@@ -370,7 +361,6 @@ namespace UI
                 }
 
                 string filePath = m_imagePaths[c];
-                string landmarkPath = ConvertToLandmarkPath(filePath);
 
                 ListViewItem item = new ListViewItem((c + 1).ToString());
                 item.SubItems.Add(filePath);
@@ -590,8 +580,7 @@ namespace UI
             }
 
             // The number of .bin files that this run wrote.
-            int create = m_numEmbeddingCreated;
-            e.Result = create;
+            e.Result = m_numEmbeddingCreated;
         }
 
         /// <summary>
@@ -643,8 +632,7 @@ namespace UI
         {
             circle1.Visible = false;
             Program.indexCreated = true;
-            var create = (int)e.Result;
-            FormMain.GetInstance().PrintMessage("Index created with " + create + " embeddings");
+            FormMain.GetInstance().PrintMessage("Index created with " + e.Result + " embeddings");
 
             // A run that was stopped midway doesn't go on to watch the folder.
             if (btnDetect.Text.Contains("Start"))
