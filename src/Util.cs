@@ -31,10 +31,9 @@ namespace UI
                 var thickness = CalcThickness(bmp.Width);
                 using (var pen = new Pen(color, thickness))
                 {
-                    foreach (var p in boxes)
+                    foreach (var box in boxes)
                     {
-                        var rect = p.rect;
-                        g.DrawRectangle(pen, rect);
+                        g.DrawRectangle(pen, box.rect);
                     }
                 }
 
@@ -49,8 +48,7 @@ namespace UI
                 return null;
             }
             // OrderByDescending is stable, so among equal percents the earliest entry wins.
-            var top1 = results.OrderByDescending(r => r.percent).FirstOrDefault();
-            return top1;
+            return results.OrderByDescending(r => r.percent).FirstOrDefault();
 
         }
     }
