@@ -25,20 +25,10 @@ namespace UI.UC
             {
                 innerGrid = border.Child as Grid;
             }
-            // 如果需要，查找其他命名元素
-            var imgFrame = FindName("imgFrame") as System.Windows.Controls.Image;
-            if (imgFrame != null)
-            {
-                imgFrame.MouseLeftButtonDown += ImgFrame_MouseLeftButtonDown;
-            }
-
-            var imgFace = FindName("imgFace") as System.Windows.Controls.Image;
-            if (imgFace != null)
-            {
-                // Face crop and frame share one handler, so double-clicking either opens the same
-                // file.
-                imgFace.MouseLeftButtonDown += ImgFrame_MouseLeftButtonDown;
-            }
+            imgFrame.MouseLeftButtonDown += ImgFrame_MouseLeftButtonDown;
+            // Face crop and frame share one handler, so double-clicking either opens the same
+            // file.
+            imgFace.MouseLeftButtonDown += ImgFrame_MouseLeftButtonDown;
 
         }
         public void UpdateDetails(int count, System.Drawing.Bitmap bmpFrame, System.Drawing.Bitmap bmpFace, int percent, string imagePath)
@@ -100,7 +90,6 @@ namespace UI.UC
             }
         }
 
-        // 添加方法来设置高亮状态
         public void SetHighlight(bool highlight)
         {
             this.Dispatcher.Invoke(() =>

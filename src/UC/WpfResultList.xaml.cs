@@ -18,10 +18,9 @@ namespace UI.UC
         /// Bound as ItemsSource, so it must only be changed on the UI thread; every method here
         /// that modifies it goes through the Dispatcher.
         /// </summary>
-        ObservableCollection<UI.UC.UCresultWPF> _items;
+        ObservableCollection<UCresultWPF> _items;
         private bool _isAutoScrollEnabled = true;
 
-        // 添加成员变量来跟踪滚动状态
         private const double SCROLL_TOP_THRESHOLD = 10.0; // 距离顶部10像素内视为接近顶部
         private double _previousScrollOffset = 0;
         private DispatcherTimer _scrollTimer;
@@ -43,7 +42,6 @@ namespace UI.UC
             // the auto-scroll flag.
             this.Loaded += WpfResultList_Loaded;
         }
-        // 添加Loaded事件处理程序
         private void WpfResultList_Loaded(object sender, RoutedEventArgs e)
         {
             // 找到ScrollViewer并添加滚动事件处理程序
